@@ -102,14 +102,14 @@ public class Energy : MonoBehaviour {
             Instance.Amount += 1;
 
 
-            while (skipTime > REG_TIME && Instance.Amount < 5)
+            while (skipTime >= REG_TIME && Instance.Amount < 5)
             {
                 skipTime -= REG_TIME;
                 Instance.Amount += 1;
             }
 
             if (skipTime > 0 && Instance.Amount < 5)
-                Instance.Timer = (int)skipTime;
+                Instance.Timer = REG_TIME - (int)skipTime;
         }
 
         
