@@ -28,6 +28,7 @@ public class TutorialPlay : MonoBehaviour
 
     void NextStage()
     {
+        FindObjectOfType<Tutorial>().On_Click();
     }
 
     void Start()

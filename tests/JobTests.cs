@@ -172,6 +172,47 @@ public class JobTests : InGame
     }
 
     [Fact]
+    public void TutorialPlaysItsTwelveStagesAndReturnsToTheMainScene()
+    {
+        Start();
+        Tap(Main + "Tutorial");
+        Tap("Main Canvas/Tutorial Screen/Yes");
+        Engine.Run(0.1);
+        for (int stage = 1; stage <= 12; stage++)
+        {
+            Assert.True(Find("Tutorial/Stage" + stage).activeSelf);
+            if (stage == 5)
+            {
+                Assert.False(Lands("Tutorial"));
+                for (int card = 1; card <= 5; card++) Tap("Tutorial/Stage5/Card (" + card + ")");
+                Engine.Run(2.1);
+                Assert.True(Find("Tutorial/Stage5/FinalScore").activeSelf);
+                continue;
+            }
+            Tap("Tutorial");
+            Assert.False(Find("Tip").activeSelf);
+            Engine.Run(1.6);
+            Assert.True(Find("Tutorial/Stage" + stage).activeSelf);
+            Assert.True(Find("Tip").activeSelf);
+            Tap("Tutorial");
+        }
+        Assert.True(Find("Tutorial/Loader").activeSelf);
+        Engine.Run(1);
+        Assert.Null(Find(Main + "LockScreen"));
+        Assert.Equal("10", Text(Rubies));
+    }
+
+    [Fact]
+    public void TutorialPromptHidesOnNo()
+    {
+        Start();
+        Tap(Main + "Tutorial");
+        Tap("Main Canvas/Tutorial Screen/No");
+        Assert.Equal(0, Get<CanvasGroup>("Main Canvas/Tutorial Screen").alpha);
+        Assert.False(Lands("Main Canvas/Tutorial Screen/Yes"));
+    }
+
+    [Fact]
     public void PausingAndQuittingRecordTheTime()
     {
         Start();
