@@ -93,6 +93,7 @@ public class GGoogle : MonoBehaviour
         string answer = www.downloadHandler.text;
         if (answer == "noacc")
         {
+            Account.Loaded = false;
             Create_Account();
         }
         else if (answer != "lul")

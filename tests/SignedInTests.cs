@@ -38,8 +38,8 @@ public class SignedInTests
     }
 
     /// <summary>What the last show printed for the object at this path; null when it wasn't shown.</summary>
-    static string Shown(string output, string path) =>
-        output.Split('\n').LastOrDefault(l => l.StartsWith(path + ":"))?.Substring(path.Length + 1).Trim();
+    static string Shown(string output, string path) => output.Substring(output.LastIndexOf("> show"))
+        .Split('\n').FirstOrDefault(l => l.StartsWith(path + ":"))?.Substring(path.Length + 1).Trim();
 
     void Register(int score, int ruby, int vk) => web.Accounts[Player] = new WebStandIn.Account { Logcode = Player + "7", Score = score, Ruby = ruby, Vk = vk };
 
@@ -76,5 +76,17 @@ public class SignedInTests
         Assert.StartsWith("text=\"Введите номер либо имя аккаунта!", Shown(empty, Window + "Info"));
         Assert.StartsWith("text=\"Не верный ID!!!", Shown(output, Window + "Info"));
         Assert.Null(Account);
+    }
+
+    [Fact]
+    public void VkWindowRegistersAValidIdAndLoadsTheAccount()
+    {
+        var output = Play($"type {Window}Field/Text pavel.t\nclick {Window}OK\nwait 0.1\nshow\ntype {Window}Field/Text ivan_petrov\nclick {Window}OK\nwait 1");
+        var deactivated = output.Substring(0, output.IndexOf("> type", 10));
+        Assert.StartsWith("text=\"Не верный ID!!!", Shown(deactivated, Window + "Info"));
+        Assert.Null(Shown(output, "Main Canvas/Enter Window(Clone)"));
+        Assert.Equal(2, Account.Vk);
+        Assert.Equal("text=\"HP: 0\"", Shown(output, Main + "Hype"));
+        Assert.Equal("text=\"10\"", Shown(output, Main + "Rubies/Text"));
     }
 }
