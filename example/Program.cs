@@ -22,7 +22,8 @@ public static class Program
         {
             Console.WriteLine("> " + line);
             if (line.Trim() == "quit") break;
-            Command(line.Trim());
+            try { Command(line.Trim()); }
+            catch (Exception e) { Console.WriteLine("Exception: " + e.GetBaseException().Message); }
         }
         Engine.Send("OnApplicationQuit");
     }
