@@ -120,7 +120,6 @@ namespace UnityEngine
 
         public static void Destroy(Object o)
         {
-            if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); return; }
             var g = (GameObject)o;
             if (g.destroyed) return;
             g.transform.SetParent(null);
