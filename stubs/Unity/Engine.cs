@@ -6,7 +6,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
@@ -38,12 +37,12 @@ namespace UnityEngine
 
         public static void Run(double seconds)
         {
-            for (int n = (int)Math.Round(seconds * FPS); n > 0 && !Quit; n--) Frame();
+            for (int n = ToFrames(seconds); n > 0 && !Quit; n--) Frame();
         }
 
         public static void Send(string message, params object[] args)
         {
-            foreach (var b in Behaviours()) if (Live(b)) Call(b, message, args);
+            foreach (var b in InScene<MonoBehaviour>()) if (Live(b)) Call(b, message, args);
         }
 
         internal static AsyncOperation Load(int index)
@@ -52,7 +51,7 @@ namespace UnityEngine
             return loading.Value.op;
         }
 
-        internal static int ToFrames(float seconds) => (int)Math.Round(seconds * FPS);
+        internal static int ToFrames(double seconds) => (int)Math.Round(seconds * FPS);
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat) =>
             invokes.Add((target, method, Frames + ToFrames(time), ToFrames(repeat)));
@@ -72,7 +71,7 @@ namespace UnityEngine
                 scenes[index]();
                 op.isDone = true;
             }
-            var all = Behaviours();
+            var all = InScene<MonoBehaviour>();
             foreach (var b in all)
                 if (!b.awoken && Live(b)) { b.awoken = true; Call(b, "Awake"); }
             foreach (var b in all)
@@ -94,9 +93,10 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Behaviours()
+        /// <summary>The components of type T on the scene's active objects, in the order of the hierarchy.</summary>
+        internal static List<T> InScene<T>() where T : Component
         {
-            var all = new List<MonoBehaviour>();
+            var all = new List<T>();
             foreach (var root in roots.ToList()) root.Collect(all, false);
             return all;
         }
@@ -162,12 +162,7 @@ namespace UnityEngine
             return g;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            var all = new List<MonoBehaviour>();
-            foreach (var root in Engine.roots) root.Collect(all, false);
-            return all.OfType<T>().FirstOrDefault();
-        }
+        public static T FindObjectOfType<T>() where T : Object => Engine.InScene<MonoBehaviour>().OfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -214,12 +209,7 @@ namespace UnityEngine
             foreach (var child in transform.children.ToList()) child.gameObject.Collect(into, destroy);
         }
 
-        public static GameObject Find(string name)
-        {
-            var all = new List<Transform>();
-            foreach (var root in Engine.roots.ToList()) root.Collect(all, false);
-            return all.FirstOrDefault(t => t.gameObject.name == name)?.gameObject;
-        }
+        public static GameObject Find(string name) => Engine.InScene<Transform>().FirstOrDefault(t => t.gameObject.name == name)?.gameObject;
     }
 
     public class Component : Object
