@@ -14,7 +14,7 @@ public static class Scenes
     {
         Engine.RegisterScene(0, BuildMain);
         Engine.RegisterScene(1, BuildTutorial);
-        Engine.RegisterResource("Prefabs\\Enter Window", BuildEnterWindow());
+        Engine.RegisterResource("Prefabs/Enter Window", BuildEnterWindow());
     }
 
     static GameObject Make(string name, GameObject parent = null, bool active = true)

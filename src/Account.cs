@@ -32,8 +32,9 @@ public class Account : MonoBehaviour {
         form.AddField("logcode", GGoogle.Logcode);
         form.AddField("ruby", num);
 
-        UnityWebRequest www = UnityWebRequest.Post("http://game-server.example/hyper/changeRuby.php", form);
+        UnityWebRequest www = UnityWebRequest.Post("https://game-server.example/hyper/changeRuby.php", form);
         yield return www.SendWebRequest();
+        www.Dispose();
     }
 
     public static void SaveScore(int num)
@@ -48,7 +49,8 @@ public class Account : MonoBehaviour {
         form.AddField("logcode", GGoogle.Logcode);
         form.AddField("score", num);
 
-        UnityWebRequest www = UnityWebRequest.Post("http://game-server.example/hyper/changeScore.php", form);
+        UnityWebRequest www = UnityWebRequest.Post("https://game-server.example/hyper/changeScore.php", form);
         yield return www.SendWebRequest();
+        www.Dispose();
     }
 }

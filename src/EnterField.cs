@@ -36,7 +36,7 @@ public class EnterField : MonoBehaviour
     public static EnterField CreateNew(string head, string info, string placeholder)
     {
         Transform main = GameObject.Find("Main Canvas").transform;
-        GameObject prefab = Resources.Load<GameObject>("Prefabs\\Enter Window");
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/Enter Window");
         var instance = GameObject.Instantiate(prefab, main, false);
         EnterField field = instance.GetComponent<EnterField>();
         field.Head = head;

@@ -88,10 +88,14 @@ public class GGoogle : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("account", Email);
         form.AddField("logcode", Logcode);
-        UnityWebRequest www = UnityWebRequest.Post("http://accounts.example/hyper/getAccount.php", form);
+        UnityWebRequest www = UnityWebRequest.Post("https://accounts.example/hyper/getAccount.php", form);
         yield return www.SendWebRequest();
         string answer = www.downloadHandler.text;
-        if (answer == "noacc")
+        if (www.isNetworkError || www.isHttpError)
+        {
+            HasConnection = false;
+        }
+        else if (answer == "noacc")
         {
             Account.Loaded = false;
             Create_Account();
@@ -141,7 +145,7 @@ public class GGoogle : MonoBehaviour
         form.AddField("account", Email);
         form.AddField("logcode", Logcode);
         form.AddField("vk", VK.ID);
-        UnityWebRequest www = UnityWebRequest.Post("http://accounts.example/hyper/addAccount.php", form);
+        UnityWebRequest www = UnityWebRequest.Post("https://accounts.example/hyper/addAccount.php", form);
         yield return www.SendWebRequest();
         if (www.downloadHandler.text == "already")
         {

@@ -100,6 +100,7 @@ Saver.Game_Start.AddListener(()=>{
             HasConnection=true;
                 
         }
+        www.Dispose();
         
         
 

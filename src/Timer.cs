@@ -75,6 +75,8 @@ public class Timer : MonoBehaviour
         Remains1=Remains1.Add(One_Second);
         // At zero the time is fetched again and winners are reloaded.
         if(Remains1.TotalSeconds<=0){         
+            // Ticks stop until the fetched time restarts them in SetTime.
+            CancelInvoke();
             SetNow();
             Winners.Refresh();
         }
@@ -89,8 +91,8 @@ public class Timer : MonoBehaviour
 
         yield return www.SendWebRequest();
         string time=www.downloadHandler.text;
-        if(time==string.Empty){
-            // With no server reply, UTC plus three hours is used.
+        if(time==string.Empty || www.isNetworkError || www.isHttpError){
+            // With no server reply, or an error page, UTC plus three hours is used.
             SetTime(DateTime.UtcNow.AddHours(3));
         }
        else{
@@ -100,6 +102,7 @@ public class Timer : MonoBehaviour
             SetTime(day.AddHours(0));
 
            } 
+        www.Dispose();
 
 
     }

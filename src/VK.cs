@@ -65,8 +65,8 @@ public class VK : MonoBehaviour
             
 
             JSONObject json=new JSONObject(www.downloadHandler.text);
-            // An error field or a deactivated profile both count as invalid.
-            if(json["error"]!=null || json["response"][0].HasField("deactivated")){
+            // An error field, no response or a deactivated profile all count as invalid.
+            if(json["error"]!=null || json["response"]==null || json["response"][0].HasField("deactivated")){
 
                     form.SetTip("Не верный ID!!! Такого аккаунта не существует. Введите номер либо имя аккаунта! Id либо имя. Точка.");
 

@@ -119,10 +119,14 @@ public class JobTests : InGame
         Assert.False(Lands("Main Canvas/Shop/Pack (0)"));
     }
 
-    [Fact]
-    public void SeasonTimerCountsDownToTheNextBoundary()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // the time server's error page: UTC+3 is used
+    public void SeasonTimerCountsDownToTheNextBoundary(bool timeServerDown)
     {
-        Start();
+        if (timeServerDown) lock (Web.Accounts) Web.Down.Add("/game-server.example/hyper/getTime.php");
+        try { Start(); }
+        finally { lock (Web.Accounts) Web.Down.Clear(); }
         var now = DateTime.UtcNow.AddHours(3);
         var end = now.Date.AddHours(Math.Floor(now.TimeOfDay.TotalHours / 6) * 6 + 6);
         var shown = TimeSpan.Parse(Text(Main + "Season"));

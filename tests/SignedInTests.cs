@@ -69,11 +69,31 @@ public class SignedInTests
     }
 
     [Fact]
+    public void AnAccountServerErrorLoadsTheLocalAccount()
+    {
+        Register(12, 30, 1);
+        web.Down.Add("/accounts.example/hyper/getAccount.php");
+        var output = Play("", new() { ["Score"] = "40", ["Ruby"] = "3" });
+        Assert.Equal("text=\"HP: 40\"", Shown(output, Main + "Hype"));
+        Assert.Equal("text=\"3\"", Shown(output, Main + "Rubies/Text"));
+        Assert.Equal(30, Account.Ruby);
+    }
+
+    [Fact]
     public void VkWindowGivesTipsForAnEmptyOrUnknownId()
     {
         var output = Play($"click {Window}OK\nwait 0.1\nshow\ntype {Window}Field/Text 77\nclick {Window}OK\nwait 0.1");
         var empty = output.Substring(0, output.IndexOf("> type"));
         Assert.StartsWith("text=\"Введите номер либо имя аккаунта!", Shown(empty, Window + "Info"));
+        Assert.StartsWith("text=\"Не верный ID!!!", Shown(output, Window + "Info"));
+        Assert.Null(Account);
+    }
+
+    [Fact]
+    public void VkWindowAsksAgainWhenVkAnswersAnError()
+    {
+        web.Down.Add("/api.vk.com/method/users.get");
+        var output = Play($"type {Window}Field/Text ivan_petrov\nclick {Window}OK\nwait 0.1");
         Assert.StartsWith("text=\"Не верный ID!!!", Shown(output, Window + "Info"));
         Assert.Null(Account);
     }

@@ -36,7 +36,7 @@ namespace UnityEngine.Networking
         public static UnityWebRequest GetTexture(string uri) => UnityWebRequest.Get(uri);
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient http = new() { Timeout = TimeSpan.FromSeconds(10) };
         string url;
@@ -69,6 +69,9 @@ namespace UnityEngine.Networking
             }
             return new UnityWebRequestAsyncOperation { isDone = true };
         }
+
+        /// <summary>Releases the request and its download handler, which can't be read after.</summary>
+        public void Dispose() => downloadHandler = null;
     }
 }
 
