@@ -9,15 +9,15 @@ public class CanvasController : MonoBehaviour
     private bool fadingIn = false;
     private bool fadingOut = false;
 
-    private RectTransform t;
-    private CanvasGroup c;
+    private RectTransform rect;
+    private CanvasGroup canvas;
     private float screenSize;
 
     // Use this for initialization
     void Start()
     {
-        c = GetComponent<CanvasGroup>();
-        t = GetComponent<RectTransform>();
+        canvas = GetComponent<CanvasGroup>();
+        rect = GetComponent<RectTransform>();
         screenSize = GameObject.Find("Main Canvas").GetComponent<RectTransform>().sizeDelta.x;
     }
 
@@ -26,26 +26,26 @@ public class CanvasController : MonoBehaviour
     {
         if (fadingIn)
         {
-            t.localPosition = new Vector2(t.localPosition.x + slideSpeed, t.localPosition.y);
-            c.alpha += fadeSpeed;
-            if (t.localPosition.x >= 0)
+            rect.localPosition = new Vector2(rect.localPosition.x + slideSpeed, rect.localPosition.y);
+            canvas.alpha += fadeSpeed;
+            if (rect.localPosition.x >= 0)
             {
-                t.localPosition = new Vector2(0, t.localPosition.y);
+                rect.localPosition = new Vector2(0, rect.localPosition.y);
                 fadingIn = false;
-                c.interactable = true;
-                c.blocksRaycasts = true;
-                c.alpha = 1;
+                canvas.interactable = true;
+                canvas.blocksRaycasts = true;
+                canvas.alpha = 1;
             }
         }
         if (fadingOut)
         {
-            t.localPosition = new Vector2(t.localPosition.x - slideSpeed, t.localPosition.y);
-            c.alpha -= fadeSpeed;
-            if (t.localPosition.x <= -screenSize)
+            rect.localPosition = new Vector2(rect.localPosition.x - slideSpeed, rect.localPosition.y);
+            canvas.alpha -= fadeSpeed;
+            if (rect.localPosition.x <= -screenSize)
             {
-                t.localPosition = new Vector2(-screenSize, t.localPosition.y);
+                rect.localPosition = new Vector2(-screenSize, rect.localPosition.y);
                 fadingOut = false;
-                c.alpha = 0;
+                canvas.alpha = 0;
             }
         }
     }
@@ -57,8 +57,8 @@ public class CanvasController : MonoBehaviour
 
     public void FadeOut()
     {
-        c.interactable = false;
-        c.blocksRaycasts = false;
+        canvas.interactable = false;
+        canvas.blocksRaycasts = false;
         fadingOut = true;
     }
 }

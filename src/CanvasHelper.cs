@@ -5,11 +5,11 @@ public class CanvasHelper : MonoBehaviour
 {
     const float FADESPEED = 0.07f;
 
-    public CanvasGroup f
+    public CanvasGroup From
     {
         private get; set;
     }
-    public CanvasGroup t
+    public CanvasGroup To
     {
         private get; set;
     }
@@ -18,7 +18,7 @@ public class CanvasHelper : MonoBehaviour
 
     public void Fade()
     {
-        StartCoroutine(fade(f, t));
+        StartCoroutine(fade(From, To));
     }
 
     void Start()
@@ -26,25 +26,25 @@ public class CanvasHelper : MonoBehaviour
         Instance = this;
     }
 
-    IEnumerator fade(CanvasGroup f, CanvasGroup t)
+    IEnumerator fade(CanvasGroup from, CanvasGroup to)
     {
 
-        f.blocksRaycasts = false;
-        f.interactable = false;
+        from.blocksRaycasts = false;
+        from.interactable = false;
 
-        while (f.alpha > 0)
+        while (from.alpha > 0)
         {
-            f.alpha -= FADESPEED;
+            from.alpha -= FADESPEED;
             yield return null;
         }
-        while (t.alpha < 1)
+        while (to.alpha < 1)
         {
-            t.alpha += FADESPEED;
+            to.alpha += FADESPEED;
             yield return null;
         }
 
-        t.blocksRaycasts = true;
-        t.interactable = true;
+        to.blocksRaycasts = true;
+        to.interactable = true;
 
     }
 

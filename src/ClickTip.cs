@@ -6,9 +6,9 @@ public class ClickTip : MonoBehaviour
     /// <summary>
     /// Handler for Tutorial.OnSkip: the tip is shown only while skipping is allowed.
     /// </summary>
-    public void On_Skip_Change(bool i)
+    public void On_Skip_Change(bool canSkip)
     {
-        if(i){Enable();}else{Disable();}
+        if(canSkip){Enable();}else{Disable();}
     }
     public void Enable()
     {

@@ -8,7 +8,7 @@ using System;
 public class Energy : MonoBehaviour {
     const int REG_TIME = 900; //15 минут 
     private int amount = 5;
-    private bool state;
+    private bool showsTime;
     private int timer;
 
     public static Energy Instance;
@@ -136,7 +136,7 @@ public class Energy : MonoBehaviour {
 
     public void On_Click()
     {
-        state = !state;
+        showsTime = !showsTime;
         UpdateTip();
     }
 
@@ -163,7 +163,7 @@ public class Energy : MonoBehaviour {
 
     void UpdateTip()
     {
-        if (state)
+        if (showsTime)
         {
             string text = "0";
 
@@ -171,9 +171,9 @@ public class Energy : MonoBehaviour {
             {
                 int min = (Timer - Timer % 60) / 60;
                 int sec = Timer % 60;
-                int misedEnergies = 4 - Amount;
+                int missedEnergies = 4 - Amount;
 
-                text = min.ToString("D2") + ":" + sec.ToString("D2") + " (" + (min + (15 * misedEnergies)).ToString("D2") + ":" + sec.ToString("D2") + ")";
+                text = min.ToString("D2") + ":" + sec.ToString("D2") + " (" + (min + (15 * missedEnergies)).ToString("D2") + ":" + sec.ToString("D2") + ")";
             }
 
             transform.Find("Bar").Find("Text").GetComponent<Text>().text = text;

@@ -38,7 +38,7 @@ public class Game : MonoBehaviour {
 
             for (int p = 0; p < 100; p++)
             {
-                foreach (Card i in Cards)
+                foreach (Card card in Cards)
                 {
                     int Rand = Random.Range(0, 456);
                     int cur = 0;
@@ -55,8 +55,8 @@ public class Game : MonoBehaviour {
                     }
 
 
-                    i.Score = ScoreNow;
-                    i.Reset();
+                    card.Score = ScoreNow;
+                    card.Reset();
                 }
             }
 
@@ -66,7 +66,7 @@ public class Game : MonoBehaviour {
         else
             FindObjectOfType<Energy>().Blink();
     }
-    public void On_Choose(Card i)
+    public void On_Choose(Card card)
     {
         if (Random.Range(0f, 1f) < 0.25f)
         {
@@ -76,7 +76,7 @@ public class Game : MonoBehaviour {
         }
 
         foreach (Card cur in Cards)
-            if (cur == i)
+            if (cur == card)
             {
                 cur.Choosen = true;
                 break;

@@ -31,14 +31,14 @@ public class Ruby : MonoBehaviour, IStoreListener
 
     void Start()
     {
-        var b = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance(), new IPurchasingModule[] { });
-        b.AddProduct("10_ruby", ProductType.Consumable, new IDs { { "10_ruby", "GooglePlay" } });
-        b.AddProduct("22_ruby", ProductType.Consumable, new IDs { { "22_ruby", "GooglePlay" } });
-        b.AddProduct("35_ruby", ProductType.Consumable, new IDs { { "35_ruby", "GooglePlay" } });
-        b.AddProduct("48_ruby", ProductType.Consumable, new IDs { { "48_ruby", "GooglePlay" } });
-        b.AddProduct("125_ruby", ProductType.Consumable, new IDs { { "125_ruby", "GooglePlay" } });
-        b.AddProduct("270_ruby", ProductType.Consumable, new IDs { { "270_ruby", "GooglePlay" } });
-        UnityPurchasing.Initialize(this, b);
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance(), new IPurchasingModule[] { });
+        builder.AddProduct("10_ruby", ProductType.Consumable, new IDs { { "10_ruby", "GooglePlay" } });
+        builder.AddProduct("22_ruby", ProductType.Consumable, new IDs { { "22_ruby", "GooglePlay" } });
+        builder.AddProduct("35_ruby", ProductType.Consumable, new IDs { { "35_ruby", "GooglePlay" } });
+        builder.AddProduct("48_ruby", ProductType.Consumable, new IDs { { "48_ruby", "GooglePlay" } });
+        builder.AddProduct("125_ruby", ProductType.Consumable, new IDs { { "125_ruby", "GooglePlay" } });
+        builder.AddProduct("270_ruby", ProductType.Consumable, new IDs { { "270_ruby", "GooglePlay" } });
+        UnityPurchasing.Initialize(this, builder);
     }
 
     IStoreController controller;
@@ -61,7 +61,7 @@ public class Ruby : MonoBehaviour, IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
     }
 

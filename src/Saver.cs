@@ -89,19 +89,19 @@ public class Saver : MonoBehaviour
 		 /// </summary>
 		 bool OverlapSeason(DateTime old,DateTime now){
 
-            DateTime sea=now;
+            DateTime midnight=now;
             // Strips time of day but keeps the Kind and milliseconds.
-            sea=sea.Subtract(new TimeSpan(sea.Hour,sea.Minute,sea.Second));
-            if(old<sea && now>=sea){return true;}
+            midnight=midnight.Subtract(new TimeSpan(midnight.Hour,midnight.Minute,midnight.Second));
+            if(old<midnight && now>=midnight){return true;}
 
-            DateTime sea2=sea.AddHours(6);
-            if(old<sea2 && now>=sea2){return true;}
+            DateTime morning=midnight.AddHours(6);
+            if(old<morning && now>=morning){return true;}
 
-            DateTime sea3=sea2.AddHours(6);
-            if(old<sea3 && now>=sea3){return true;}
+            DateTime noon=morning.AddHours(6);
+            if(old<noon && now>=noon){return true;}
  
-            DateTime sea4=sea3.AddHours(6);
-            if(old<sea4 && now>=sea4){return true;}
+            DateTime evening=noon.AddHours(6);
+            if(old<evening && now>=evening){return true;}
 
 			return false;
 		}

@@ -9,16 +9,16 @@ using UnityEngine.UI;
 public class Timer : MonoBehaviour
 {
      
-    TimeSpan Remains;
+    TimeSpan remains;
 
     /// <summary>
     /// Setting also redraws the label as H:MM:SS, for example 5:07:03.
     /// </summary>
-    TimeSpan Remains1{
+    TimeSpan Remains{
 
-    	get{return Remains;}
+    	get{return remains;}
     	set{Time.text=value.Hours+":"+value.Minutes.ToString("D2")+":"+value.Seconds.ToString("D2");
-    	Remains=value;
+    	remains=value;
     	}
 
     }
@@ -64,7 +64,7 @@ public class Timer : MonoBehaviour
             }
         }
 
-        Remains1=end-now;
+        Remains=end-now;
             // Stops any earlier repeat so ticks never stack after a resync.
             CancelInvoke();
             InvokeRepeating("UpdateTimer",1,1);
@@ -72,9 +72,9 @@ public class Timer : MonoBehaviour
     
     void UpdateTimer()
     {   TimeSpan One_Second=new TimeSpan(0,0,-1);
-        Remains1=Remains1.Add(One_Second);
+        Remains=Remains.Add(One_Second);
         // At zero the time is fetched again and winners are reloaded.
-        if(Remains1.TotalSeconds<=0){         
+        if(Remains.TotalSeconds<=0){         
             // Ticks stop until the fetched time restarts them in SetTime.
             CancelInvoke();
             SetNow();

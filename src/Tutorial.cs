@@ -33,7 +33,7 @@ OnSkip(value);
 }
     }
 
-    public delegate void onSkip(bool i);
+    public delegate void onSkip(bool canSkip);
     public event onSkip OnSkip;
 
     // Start is called before the first frame update

@@ -20,17 +20,17 @@ public class VK : MonoBehaviour
      public static bool Loaded=false;
      static VK Instance;
 
-     static int iD;
+     static int id;
 
     /// <summary>
     /// Zero means no linked account and is never saved.
     /// </summary>
     public static int ID {
         get {
-            return iD;
+            return id;
                 }
         set {
-            iD=value;
+            id=value;
             if(value!=0){
                 PlayerPrefs.SetInt("VK",value);
             }

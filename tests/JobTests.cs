@@ -237,8 +237,8 @@ public class JobTests : InGame
         var to = new GameObject("To").AddComponent<CanvasGroup>();
         to.alpha = 0;
         to.interactable = to.blocksRaycasts = false;
-        helper.f = from;
-        helper.t = to;
+        helper.From = from;
+        helper.To = to;
         helper.Fade();
         Engine.Run(2);
         Assert.True(from.alpha <= 0 && !from.interactable && !from.blocksRaycasts);
