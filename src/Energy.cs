@@ -81,10 +81,9 @@ public class Energy : MonoBehaviour {
     public static void SkipTime(TimeSpan time)
     {
         double skipTime = time.TotalSeconds;
-        int Timer = Instance.Timer;
 
         
-        if (skipTime <= Timer)
+        if (skipTime <= Instance.Timer)
         {
             Instance.Timer -= (int)skipTime;
 

@@ -48,7 +48,7 @@ public class Game : MonoBehaviour {
                     for (int a = 0; a < 26; a++)
                     {
 
-                        if (Rand == (455)) ScoreNow = 30;
+                        if (Rand == 455) ScoreNow = 30;
                         if (Rand >= cur && Rand < cur + a + 5) ScoreNow = 30 - a;
 
                         cur += a + 5;

@@ -56,7 +56,6 @@ public class Ruby : MonoBehaviour, IStoreListener
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
-        Product pr = e.purchasedProduct;
         Amount += Int32.Parse(e.purchasedProduct.definition.id.Split('_')[0]);
         return PurchaseProcessingResult.Complete;
     }

@@ -89,9 +89,8 @@ public class Saver : MonoBehaviour
 		 /// </summary>
 		 bool OverlapSeason(DateTime old,DateTime now){
 
-            DateTime midnight=now;
             // Strips time of day but keeps the Kind and milliseconds.
-            midnight=midnight.Subtract(new TimeSpan(midnight.Hour,midnight.Minute,midnight.Second));
+            DateTime midnight=now.Subtract(new TimeSpan(now.Hour,now.Minute,now.Second));
             if(old<midnight && now>=midnight){return true;}
 
             DateTime morning=midnight.AddHours(6);

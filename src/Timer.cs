@@ -71,8 +71,8 @@ public class Timer : MonoBehaviour
     }
     
     void UpdateTimer()
-    {   TimeSpan One_Second=new TimeSpan(0,0,-1);
-        Remains=Remains.Add(One_Second);
+    {
+        Remains=Remains.Add(new TimeSpan(0,0,-1));
         // At zero the time is fetched again and winners are reloaded.
         if(Remains.TotalSeconds<=0){         
             // Ticks stop until the fetched time restarts them in SetTime.
@@ -99,7 +99,7 @@ public class Timer : MonoBehaviour
             // The reply is parsed with en-US rules regardless of device locale.
             CultureInfo culture = new CultureInfo("en-US", true);
             DateTime day=Convert.ToDateTime(time,culture);
-            SetTime(day.AddHours(0));
+            SetTime(day);
 
            } 
         www.Dispose();

@@ -84,7 +84,7 @@ OnSkip(value);
                 CanSkip=false;
                 // Stage 0 has no object, so there is nothing to hide.
                 if(stage!=0){
-                    transform.Find("Stage"+(stage)).gameObject.SetActive(false);
+                    transform.Find("Stage"+stage).gameObject.SetActive(false);
                 }                
                 stage++;
                 
@@ -94,7 +94,7 @@ OnSkip(value);
                 if(stage==6){
                     GetComponent<Button>().interactable=true;
                 }
-                transform.Find("Stage"+(stage)).gameObject.SetActive(true);  
+                transform.Find("Stage"+stage).gameObject.SetActive(true);  
                 // Taps are ignored for 1.6 s after each stage appears.
                 Invoke("AllowSkip",1.6f);
             }    

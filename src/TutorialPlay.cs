@@ -7,7 +7,7 @@ public class TutorialPlay : MonoBehaviour
    /// Reveals every child of "Card (i)"; card 5 ends the demo.
    /// </summary>
    public void Card_Click(int i){
-        foreach (Transform t in transform.parent.Find("Card ("+i+")").transform)
+        foreach (Transform t in transform.parent.Find("Card ("+i+")"))
         {    
            
            t.gameObject.SetActive(true);
